@@ -1,0 +1,6 @@
+namespace ParkConfig
+{
+    public class HxHelper
+    {
+    }
+}

@@ -1,0 +1,21 @@
+using System;
+using System.Windows.Forms;
+
+namespace ParkConfig
+{
+    static class Program
+    {
+        /// <summary>
+        /// 应用程序的主入口点。
+        /// </summary>
+        [STAThread]
+        static void Main()
+        {
+            Application.EnableVisualStyles();
+            // Must run before any window is created, or it throws.
+            Application.SetCompatibleTextRenderingDefault(false);
+            // Returns when the login form closes, which ends the process.
+            Application.Run(new FrmLogin());
+        }
+    }
+}
