@@ -416,6 +416,7 @@ namespace ParkConfig
                 }
                 gridList.DataSource = camearaArray;
                 gridView1.RefreshData();
+                tip.Text = string.Format("华夏搜索完成，共{0}台", camearaArray.Count);
             }
             else if (cameraIndex == 3) //搜索信路通的摄像头
             {
@@ -796,7 +797,7 @@ namespace ParkConfig
                     udpClient.Client.SendTimeout = 200;
                     string payload = "{\"cmd\":\"ipcamSearchBC\",\"content\":{\"assistID\":\"" + assistId + "\"}}";
                     byte[] frame = BuildSjUdpFrame(payload);
-                    System.Net.IPEndPoint broadcast = new System.Net.IPEndPoint(System.Net.IPAddress.Broadcast, 8301);
+                    System.Net.IPEndPoint broadcast = new System.Net.IPEndPoint(System.Net.IPAddress.Parse(System.Configuration.ConfigurationManager.AppSettings["SjBroadcastAddress"] ?? "255.255.255.255"), 8301);
                     udpClient.Send(frame, frame.Length, broadcast);
                     // The 2000 ms listening window is measured with unsigned tick subtraction, so
                     // a TickCount wrap during the window neither ends it early nor extends it.
@@ -1092,7 +1093,7 @@ namespace ParkConfig
                     udpClient.EnableBroadcast = true;
                     udpClient.Client.ReceiveTimeout = 400;
                     udpClient.Client.SendTimeout = 400;
-                    System.Net.IPEndPoint broadcast = new System.Net.IPEndPoint(System.Net.IPAddress.Broadcast, 8301);
+                    System.Net.IPEndPoint broadcast = new System.Net.IPEndPoint(System.Net.IPAddress.Parse(System.Configuration.ConfigurationManager.AppSettings["SjBroadcastAddress"] ?? "255.255.255.255"), 8301);
                     udpClient.Send(frame, frame.Length, broadcast);
                     int startTick = Environment.TickCount;
                     // Waits up to 3000 ms. The first reply that names networkConfigBC and carries
@@ -2382,7 +2383,7 @@ namespace ParkConfig
                         {
                             rs485.ucBaudRate = 4;
                         }
-                        else if (rs485.ucBaudRate != 3)
+                        else if (!led.Name.Contains("A款") && rs485.ucBaudRate != 3)
                         {
                             rs485.ucBaudRate = 3;
                         }
@@ -2416,7 +2417,7 @@ namespace ParkConfig
                     {
                         rs485.uart_param[0].baudRate = 4;
                     }
-                    else if (rs485.uart_param[0].baudRate != 3)
+                    else if (!led.Name.Contains("A款") && rs485.uart_param[0].baudRate != 3)
                     {
                         rs485.uart_param[0].baudRate = 3;
                     }

@@ -8,7 +8,7 @@ namespace ParkConfig
         /// <summary>
         /// Ends in "/", so each endpoint name is appended directly.
         /// </summary>
-        const string host = "https://cloud.example/api/CloudConfig/";
+        static readonly string host = System.Configuration.ConfigurationManager.AppSettings["CloudHost"] ?? "https://cloud.example/api/CloudConfig/";
 
         /// <summary>
         /// 登录
