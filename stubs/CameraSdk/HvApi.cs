@@ -176,6 +176,14 @@ namespace ParkConfig.SDK.Camera.XLT
         }
 
         /// <summary>
+        /// The port's baud, data bits, stop bits and parity: as last set, 9600 8N1 at first.
+        /// </summary>
+        static int[] Serial(SimCamera cam)
+        {
+            return cam.Get("serial", () => new[] { 9600, 8, 1, 0 });
+        }
+
+        /// <summary>
         /// 设置串口参数
         /// </summary>
         public static int HVAPI_SetSerialParam(IntPtr handle, int port, int baud, int dataBits, int stopBits, int parity)
@@ -201,7 +209,7 @@ namespace ParkConfig.SDK.Camera.XLT
             {
                 return -1;
             }
-            int[] p = cam.Get("serial", () => new[] { 9600, 8, 1, 0 });
+            int[] p = Serial(cam);
             baud = p[0];
             dataBits = p[1];
             stopBits = p[2];
@@ -220,7 +228,7 @@ namespace ParkConfig.SDK.Camera.XLT
                 return -1;
             }
             cam.Settings["serial.open"] = true;
-            cam.Print("RS-485 port opened at " + cam.Get("serial", () => new[] { 9600, 8, 1, 0 })[0] + " baud");
+            cam.Print("RS-485 port opened at " + Serial(cam)[0] + " baud");
             return 0;
         }
 
@@ -238,8 +246,8 @@ namespace ParkConfig.SDK.Camera.XLT
             {
                 return -2;
             }
-            cam.Print(string.Format("RS-485 out at {0} baud: {1}", cam.Get("serial", () => new[] { 9600, 8, 1, 0 })[0],
-                BitConverter.ToString(data, 0, length).Replace('-', ' ')));
+            cam.Print(string.Format("RS-485 out at {0} baud: {1}", Serial(cam)[0],
+                SdkStore.Hex(data, length)));
             return 0;
         }
 

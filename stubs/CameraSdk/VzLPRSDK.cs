@@ -237,7 +237,7 @@ namespace ParkConfig.Client.Device.ShiJie
             byte[] data = new byte[size];
             Marshal.Copy(pData, data, 0, (int)size);
             s.Conn.Cam.Print(string.Format("serial {0} sent at {1} baud: {2}", s.Port, Param(s.Conn.Cam, s.Port).uBaudRate,
-                string.Join(" ", data.Select(b => b.ToString("X2")))));
+                SdkStore.Hex(data, data.Length)));
             return 0;
         }
 

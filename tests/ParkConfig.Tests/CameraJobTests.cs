@@ -17,6 +17,8 @@ namespace ParkConfig.Tests
     {
         static readonly string[] Makes = { "ZS", "QY", "HX", "XLT", "SJ" };
 
+        public static IEnumerable<object[]> AllMakes = Enumerable.Range(0, Makes.Length).Select(type => new object[] { type });
+
         static string Tip(FrmMaster master)
         {
             return Ui.Do(() => Ui.Field<ToolStripStatusLabel>(master, "tip").Text);
@@ -144,11 +146,7 @@ namespace ParkConfig.Tests
         }
 
         [Theory]
-        [InlineData(0)]
-        [InlineData(1)]
-        [InlineData(2)]
-        [InlineData(3)]
-        [InlineData(4)]
+        [MemberData(nameof(AllMakes))]
         public void ChangingTheAddressIsSeenByTheNextSearch(int type)
         {
             string ip = Ip(type);
@@ -183,11 +181,7 @@ namespace ParkConfig.Tests
         }
 
         [Theory]
-        [InlineData(0)]
-        [InlineData(1)]
-        [InlineData(2)]
-        [InlineData(3)]
-        [InlineData(4)]
+        [MemberData(nameof(AllMakes))]
         public void TheLedTestSendsThePacketsAtTheCardsBaudRate(int type)
         {
             string ip = Ip(type);
@@ -209,11 +203,7 @@ namespace ParkConfig.Tests
         }
 
         [Theory]
-        [InlineData(0)]
-        [InlineData(1)]
-        [InlineData(2)]
-        [InlineData(3)]
-        [InlineData(4)]
+        [MemberData(nameof(AllMakes))]
         public void TheBarrierTestsReachTheCamerasOutputs(int type)
         {
             string ip = Ip(type);
@@ -229,11 +219,7 @@ namespace ParkConfig.Tests
         }
 
         [Theory]
-        [InlineData(0)]
-        [InlineData(1)]
-        [InlineData(2)]
-        [InlineData(3)]
-        [InlineData(4)]
+        [MemberData(nameof(AllMakes))]
         public void SavingWritesTheCloudsSettingsIntoTheCameraAndBindsItToTheLane(int type)
         {
             string ip = Ip(type);
