@@ -322,8 +322,10 @@ namespace ParkConfig
             // drop their results, so a restarted search cannot write into the new grid.
             tcpDiscoverToken++;
             activeSearchToken = tcpDiscoverToken;
-            // Clearing the selection makes the device buttons refuse to act until a row is clicked
+            // The open camera is released first, since a cleared selection would make the next row
+            // click skip CloseDevice. The device buttons then refuse to act until a row is clicked
             // again.
+            CloseDevice();
             preCamera = 0;
             // The type is read once per search. ddlType stays disabled while the search runs, so
             // the timer and callbacks can rely on cameraIndex.
@@ -393,6 +395,9 @@ namespace ParkConfig
                 if (string.IsNullOrWhiteSpace(returnStr.ToString()))
                 {
                     isFind = false;
+                    ddlType.Enabled = true;
+                    btnStop.Enabled = false;
+                    btnStart.Enabled = true;
                     DevExpress.XtraEditors.XtraMessageBox.Show("未找到设备", "提示", System.Windows.Forms.MessageBoxButtons.OK);
                     return;
                 }
@@ -417,6 +422,9 @@ namespace ParkConfig
                 gridList.DataSource = camearaArray;
                 gridView1.RefreshData();
                 tip.Text = string.Format("华夏搜索完成，共{0}台", camearaArray.Count);
+                ddlType.Enabled = true;
+                btnStop.Enabled = false;
+                btnStart.Enabled = true;
             }
             else if (cameraIndex == 3) //搜索信路通的摄像头
             {
@@ -762,6 +770,10 @@ namespace ParkConfig
                         tip.Text = "信路通SDK搜索已停止";
                         return;
                     }
+                    isFind = false;
+                    ddlType.Enabled = true;
+                    btnStop.Enabled = false;
+                    btnStart.Enabled = true;
                     tip.Text = string.Format("信路通SDK搜索完成，共{0}台", camearaArray.Count);
                 }));
             }
@@ -944,6 +956,10 @@ namespace ParkConfig
                         tip.Text = "视捷SDK搜索已停止";
                         return;
                     }
+                    isFind = false;
+                    ddlType.Enabled = true;
+                    btnStop.Enabled = false;
+                    btnStart.Enabled = true;
                     tip.Text = string.Format("视捷SDK搜索完成，共{0}台，可连接{1}台", camearaArray.Count, verifyOkCount);
                 }));
             }
@@ -1388,19 +1404,19 @@ namespace ParkConfig
                 return json;
             }
             string result = json;
-            if (result.IndexOf("\"CmdName\"", StringComparison.OrdinalIgnoreCase) >= 0)
+            if (result.IndexOf("\"CmdName\"", StringComparison.Ordinal) >= 0)
             {
                 result = result.Replace("\"CmdName\"", "\"command\"");
             }
-            else if (result.IndexOf("\"command\"", StringComparison.OrdinalIgnoreCase) >= 0)
+            else if (result.IndexOf("\"command\"", StringComparison.Ordinal) >= 0)
             {
                 result = result.Replace("\"command\"", "\"CmdName\"");
             }
-            if (result.IndexOf("\"Data\"", StringComparison.OrdinalIgnoreCase) >= 0)
+            if (result.IndexOf("\"Data\"", StringComparison.Ordinal) >= 0)
             {
                 result = result.Replace("\"Data\"", "\"data\"");
             }
-            else if (result.IndexOf("\"data\"", StringComparison.OrdinalIgnoreCase) >= 0)
+            else if (result.IndexOf("\"data\"", StringComparison.Ordinal) >= 0)
             {
                 result = result.Replace("\"data\"", "\"Data\"");
             }
@@ -1688,6 +1704,7 @@ namespace ParkConfig
                     if (result != 0)
                     {
                         QySDK.Net_DelCamera(qyCamId);
+                        qyCamId = -1;
                         tip.Text = "连接相机失败";
                         return;
                     }
@@ -1696,6 +1713,7 @@ namespace ParkConfig
                     {
                         QySDK.Net_DisConnCamera(qyCamId);
                         QySDK.Net_DelCamera(qyCamId);
+                        qyCamId = -1;
                         tip.Text = "打开视频失败";
                         return;
                     }
@@ -2398,6 +2416,11 @@ namespace ParkConfig
                             return false;
                         }
                     }
+                    else
+                    {
+                        DevExpress.XtraEditors.XtraMessageBox.Show("读取串口参数失败", "提示", MessageBoxButtons.OK);
+                        return false;
+                    }
                 }
                 else if (preCamera == 3)
                 {
@@ -2580,6 +2603,7 @@ namespace ParkConfig
                     return;
                 }
                 mqtt = (ZsSDK.MQTT_CONFIG_PARAM)Marshal.PtrToStructure(ptr, typeof(ZsSDK.MQTT_CONFIG_PARAM));
+                Marshal.FreeHGlobal(ptr);
 
                 mqtt.server_addr = cameraResponse.Data.server_addr;
                 mqtt.server_port = cameraResponse.Data.server_port;
@@ -2610,6 +2634,7 @@ namespace ParkConfig
                     DevExpress.XtraEditors.XtraMessageBox.Show("MQTT参数配置失败", "提示", MessageBoxButtons.OK);
                     return;
                 }
+                Marshal.FreeHGlobal(ptr);
 
                 ZsSDK.MQTT_TOPIC_LIST mqttTopic = new ZsSDK.MQTT_TOPIC_LIST();
                 length = Marshal.SizeOf(mqttTopic);
@@ -2625,6 +2650,7 @@ namespace ParkConfig
                 }
                 List<ZsSDK.TOPIC_LIST_ITEM> list = new List<ZsSDK.TOPIC_LIST_ITEM>();
                 mqttTopic = (ZsSDK.MQTT_TOPIC_LIST)Marshal.PtrToStructure(ptr, typeof(ZsSDK.MQTT_TOPIC_LIST));
+                Marshal.FreeHGlobal(ptr);
                 foreach (var item in mqttTopic.items)
                 {
                     ZsSDK.TOPIC_LIST_ITEM data = item;
@@ -2639,16 +2665,15 @@ namespace ParkConfig
                     }
 
                     // 统一主题路径前缀
-                    if (!string.IsNullOrEmpty(data.pub))
+                    if (!string.IsNullOrEmpty(data.pub) && data.pub.Contains("/message"))
                     {
                         // Keeps the topic from "/message" onward and puts "device/{sn}" in front.
                         // The doubled braces write a literal "{sn}", not a C# value. Example:
-                        // "a/b/message/up" becomes "device/{sn}/message/up". A non-empty topic
-                        // without "/message" makes IndexOf return -1 and Substring throw, and
-                        // nothing in this handler catches that.
+                        // "a/b/message/up" becomes "device/{sn}/message/up". A topic without
+                        // "/message" is written back unchanged.
                         data.pub = $"device/{{sn}}{data.pub.Substring(data.pub.IndexOf("/message"))}";
                     }
-                    if (!string.IsNullOrEmpty(data.sub))
+                    if (!string.IsNullOrEmpty(data.sub) && data.sub.Contains("/message"))
                     {
                         data.sub = $"device/{{sn}}{data.sub.Substring(data.sub.IndexOf("/message"))}";
                     }

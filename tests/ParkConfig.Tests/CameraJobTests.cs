@@ -30,20 +30,15 @@ namespace ParkConfig.Tests
         }
 
         /// <summary>
-        /// Searches as the 搜索 button does and waits for the search to end; the searches that
-        /// end in their own tasks are then stopped as the user does, to free the buttons.
+        /// Searches as the 搜索 button does and waits for the search to end, when 搜索 is enabled
+        /// again.
         /// </summary>
         static string Search(FrmMaster master, int type)
         {
             Ui.Do(() => Ui.Field<ComboBox>(master, "ddlType").SelectedIndex = type);
             Ui.Click(master, "btnStart_Click");
-            Ui.WaitFor(() => Ui.Field<ToolStripStatusLabel>(master, "tip").Text.Contains("完成"));
-            string tip = Tip(master);
-            if (type >= 2)
-            {
-                Ui.Click(master, "btnStop_Click");
-            }
-            return tip;
+            Ui.WaitFor(() => Ui.Field<Button>(master, "btnStart").Enabled && Ui.Field<ToolStripStatusLabel>(master, "tip").Text.Contains("完成"));
+            return Tip(master);
         }
 
         /// <summary>
@@ -119,6 +114,17 @@ namespace ParkConfig.Tests
             Assert.Equal(cam.Gateway, Text(master, "txtGate"));
             Assert.Equal(cam.Mask, Text(master, "txtNetMask"));
             Assert.NotEqual(0, Ui.Do(() => master.preCamera));
+        }
+
+        [Fact]
+        public void ANewSearchReleasesTheCameraThatWasOpen()
+        {
+            FrmMaster master = Open(0, Ip(0));
+            int device = Ui.Do(() => master.deviceHandle);
+            Search(master, 0);
+            OpenRow(master, Ip(0));
+
+            Assert.Null(SimCameras.Handle<SimCamera>(device));
         }
 
         [Theory]
