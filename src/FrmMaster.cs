@@ -62,8 +62,8 @@ namespace ParkConfig
         /// starts, so an empty search still ends. The timer checks in 500 ms steps, so the end
         /// comes between 3.0 and 3.5 s after the last hit.
         /// </summary>
-        private const int LegacySearchQuietTimeoutMs = 3000;
-        public List<CameraModel> camearaArray = new List<CameraModel>();
+        private const int SearchQuietTimeoutMs = 3000;
+        public List<CameraModel> cameraArray = new List<CameraModel>();
         /// <summary>
         /// 0 means not open. playHandle is treated as open only when positive.
         /// </summary>
@@ -335,7 +335,7 @@ namespace ParkConfig
             ddlType.Enabled = false;
             // The grid stays unbound until results arrive. The Zs and Qy callbacks append to this
             // list one device at a time.
-            camearaArray = new List<CameraModel>();
+            cameraArray = new List<CameraModel>();
             gridList.DataSource = null; 
             //搜索臻识相机
             if (cameraIndex == 0)
@@ -416,12 +416,12 @@ namespace ParkConfig
                         model.ZsSnL = 0;
                         model.ZsSnH = 0;
                         model.NetMask = "未知";
-                        camearaArray.Add(model);
+                        cameraArray.Add(model);
                     }
                 }
-                gridList.DataSource = camearaArray;
+                gridList.DataSource = cameraArray;
                 gridView1.RefreshData();
-                tip.Text = string.Format("华夏搜索完成，共{0}台", camearaArray.Count);
+                tip.Text = string.Format("华夏搜索完成，共{0}台", cameraArray.Count);
                 ddlType.Enabled = true;
                 btnStop.Enabled = false;
                 btnStart.Enabled = true;
@@ -562,7 +562,7 @@ namespace ParkConfig
             }
             int now = Environment.TickCount;
             int lastFound = cameraIndex == 0 ? zsLastFoundTick : qyLastFoundTick;
-            if (!IsTickElapsed(now, lastFound, LegacySearchQuietTimeoutMs))
+            if (!IsTickElapsed(now, lastFound, SearchQuietTimeoutMs))
             {
                 return;
             }
@@ -621,11 +621,11 @@ namespace ParkConfig
             }
             else if (cameraIndex == 3)
             {
-                tip.Text = string.Format("信路通SDK搜索已停止，累计{0}台", camearaArray.Count);
+                tip.Text = string.Format("信路通SDK搜索已停止，累计{0}台", cameraArray.Count);
             }
             else if (cameraIndex == 4)
             {
-                tip.Text = string.Format("视捷SDK搜索已停止，累计{0}台", camearaArray.Count);
+                tip.Text = string.Format("视捷SDK搜索已停止，累计{0}台", cameraArray.Count);
             }
         }
         /// <summary>
@@ -713,15 +713,15 @@ namespace ParkConfig
             {
                 BeginInvoke(new Action(() =>
                 {
-                    camearaArray = localResults;
-                    gridList.DataSource = camearaArray;
+                    cameraArray = localResults;
+                    gridList.DataSource = cameraArray;
                     gridView1.RefreshData();
                     if (token != tcpDiscoverToken || stopTcpDiscover)
                     {
                         tip.Text = cameraType + "搜索已停止";
                         return;
                     }
-                    tip.Text = string.Format("{0}搜索完成，共{1}台", cameraType, camearaArray.Count);
+                    tip.Text = string.Format("{0}搜索完成，共{1}台", cameraType, cameraArray.Count);
                 }));
             }
         }
@@ -762,8 +762,8 @@ namespace ParkConfig
             {
                 BeginInvoke(new Action(() =>
                 {
-                    camearaArray = dedupResults;
-                    gridList.DataSource = camearaArray;
+                    cameraArray = dedupResults;
+                    gridList.DataSource = cameraArray;
                     gridView1.RefreshData();
                     if (token != tcpDiscoverToken || stopTcpDiscover)
                     {
@@ -774,7 +774,7 @@ namespace ParkConfig
                     ddlType.Enabled = true;
                     btnStop.Enabled = false;
                     btnStart.Enabled = true;
-                    tip.Text = string.Format("信路通SDK搜索完成，共{0}台", camearaArray.Count);
+                    tip.Text = string.Format("信路通SDK搜索完成，共{0}台", cameraArray.Count);
                 }));
             }
         }
@@ -948,8 +948,8 @@ namespace ParkConfig
                 // this post still shows these rows, only with the stopped text.
                 BeginInvoke(new Action(() =>
                 {
-                    camearaArray = localResults;
-                    gridList.DataSource = camearaArray;
+                    cameraArray = localResults;
+                    gridList.DataSource = cameraArray;
                     gridView1.RefreshData();
                     if (token != tcpDiscoverToken || stopTcpDiscover)
                     {
@@ -960,7 +960,7 @@ namespace ParkConfig
                     ddlType.Enabled = true;
                     btnStop.Enabled = false;
                     btnStart.Enabled = true;
-                    tip.Text = string.Format("视捷SDK搜索完成，共{0}台，可连接{1}台", camearaArray.Count, verifyOkCount);
+                    tip.Text = string.Format("视捷SDK搜索完成，共{0}台，可连接{1}台", cameraArray.Count, verifyOkCount);
                 }));
             }
         }
@@ -1533,10 +1533,10 @@ namespace ParkConfig
                         {
                             return;
                         }
-                        camearaArray.Add(model);
+                        cameraArray.Add(model);
                         // List<T> raises no change events, so the grid is rebound and RefreshData
                         // is called after each append.
-                        gridList.DataSource = camearaArray;
+                        gridList.DataSource = cameraArray;
                         gridView1.RefreshData();
                         int foundCount = ++qyFoundCount;
                         qyLastFoundTick = Environment.TickCount;
@@ -1562,7 +1562,7 @@ namespace ParkConfig
         /// Serial data from the Zs camera is not used. The callback exists because SerialStart
         /// takes one, and it stays referenced through zsSerialCallback.
         /// </summary>
-        private int ZsReceiveSerailBack(int nSerialHandle, IntPtr pRecvData,
+        private int ZsReceiveSerialBack(int nSerialHandle, IntPtr pRecvData,
                                           int uRecvSize, IntPtr pUserData)
         {
             return 0;
@@ -1622,8 +1622,8 @@ namespace ParkConfig
                         {
                             return;
                         }
-                        camearaArray.Add(model);
-                        gridList.DataSource = camearaArray;
+                        cameraArray.Add(model);
+                        gridList.DataSource = cameraArray;
                         gridView1.RefreshData();
                         int foundCount = ++zsFoundCount;
                         zsLastFoundTick = Environment.TickCount;
@@ -1672,7 +1672,7 @@ namespace ParkConfig
                     playHandle = ZsSDK.VzLPRClient_StartRealPlay(deviceHandle, picVideo.Handle);
 
 
-                    zsSerialCallback = new ZsSDK.VZDEV_SERIAL_RECV_DATA_CALLBACK(ZsReceiveSerailBack);
+                    zsSerialCallback = new ZsSDK.VZDEV_SERIAL_RECV_DATA_CALLBACK(ZsReceiveSerialBack);
                     serialHandle = ZsSDK.VzLPRClient_SerialStart(deviceHandle, 0, zsSerialCallback, IntPtr.Zero);
                     ZsSDK.VZ_DEV_SERIAL_NUM stSN = new ZsSDK.VZ_DEV_SERIAL_NUM();
                     int ret = ZsSDK.VzLPRClient_GetSerialNumber(deviceHandle, ref stSN);

@@ -13,16 +13,16 @@ namespace ParkConfig
         /// <summary>
         /// 字节转换为结构体
         /// </summary>
-        public static object BytesToStruct(byte[] bytes, Type strcutType)
+        public static object BytesToStruct(byte[] bytes, Type structType)
         {
             // bytes must hold at least this many bytes or Marshal.Copy throws; extra bytes are
             // ignored.
-            int size = Marshal.SizeOf(strcutType);
+            int size = Marshal.SizeOf(structType);
             IntPtr buffer = Marshal.AllocHGlobal(size);
             try
             {
                 Marshal.Copy(bytes, 0, buffer, size);
-                return Marshal.PtrToStructure(buffer, strcutType);
+                return Marshal.PtrToStructure(buffer, structType);
             }
             finally
             {

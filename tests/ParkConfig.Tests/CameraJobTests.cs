@@ -46,7 +46,7 @@ namespace ParkConfig.Tests
         /// </summary>
         static List<string> OpenRow(FrmMaster master, string ip)
         {
-            int row = master.camearaArray.FindIndex(c => c.Ip == ip);
+            int row = master.cameraArray.FindIndex(c => c.Ip == ip);
             Assert.True(row >= 0, ip + " not listed");
             Ui.Do(() =>
             {
@@ -83,7 +83,7 @@ namespace ParkConfig.Tests
             FrmMaster master = Ui.SignIn();
 
             Assert.Equal(done, Search(master, type));
-            Assert.Equal(SimCameras.Of(Makes[type]).Select(c => c.Ip).OrderBy(ip => ip), master.camearaArray.Select(c => c.Ip).OrderBy(ip => ip));
+            Assert.Equal(SimCameras.Of(Makes[type]).Select(c => c.Ip).OrderBy(ip => ip), master.cameraArray.Select(c => c.Ip).OrderBy(ip => ip));
             Assert.Equal(2, Ui.Do(() => Ui.Field<GridControl>(master, "gridList").Controls.OfType<DataGridView>().First().Rows.Count));
         }
 
@@ -162,8 +162,8 @@ namespace ParkConfig.Tests
 
             Assert.Equal(new[] { "IP地址修改成功，请重新搜索" }, Ui.Click(master, "btnModify_Click"));
             Search(master, type);
-            Assert.Contains(moved, master.camearaArray.Select(c => c.Ip));
-            Assert.DoesNotContain(ip, master.camearaArray.Select(c => c.Ip));
+            Assert.Contains(moved, master.cameraArray.Select(c => c.Ip));
+            Assert.DoesNotContain(ip, master.cameraArray.Select(c => c.Ip));
 
             OpenRow(master, moved);
             Ui.Do(() => Ui.Field<TextEdit>(master, "txtIp").Text = ip);
