@@ -1,12 +1,4 @@
-using DevExpress.Skins;
-using DevExpress.XtraEditors;
-using DevExpress.XtraGrid;
-using DevExpress.XtraGrid.Views.Grid;
 using System.Collections.Generic;
-using System.Drawing.Imaging;
-using System.Security.Cryptography;
-using System.Text.Json;
-using System.Windows.Forms;
 namespace ParkConfig
 {
     public interface iLed

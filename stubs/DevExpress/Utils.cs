@@ -1,5 +1,5 @@
 // Stand-in for the DevExpress WinForms controls, on plain Windows Forms, with only what ParkConfig
-// uses: the shared appearance types (DevExpress.Utils) and the skins namespace that iLed.cs names.
+// uses: the shared appearance types (DevExpress.Utils).
 using System;
 using System.Drawing;
 
@@ -44,13 +44,5 @@ namespace DevExpress.Utils
 
         public AppearanceOptions Options { get; } = new AppearanceOptions();
         public TextOptions TextOptions { get; } = new TextOptions();
-    }
-}
-
-namespace DevExpress.Skins
-{
-    /// <summary>皮肤管理（仅保留命名空间，无皮肤）</summary>
-    public static class SkinManager
-    {
     }
 }
