@@ -18,8 +18,7 @@ namespace ParkConfig
 
             try
             {
-                float tNum = Convert.ToSingle(strNum);
-                return tNum;
+                return Convert.ToSingle(strNum);
             }
             catch { }
             return 0;
@@ -39,8 +38,7 @@ namespace ParkConfig
             {
                 // Rounds to two places through a string: 3.14159 gives "3.14", then 3.14. The same
                 // culture is used both ways, so the round trip holds.
-                decimal tNum = Convert.ToDecimal(Convert.ToDecimal(strNum).ToString("0.00"));
-                return tNum;
+                return Convert.ToDecimal(Convert.ToDecimal(strNum).ToString("0.00"));
             }
             catch { }
             return Decimal.Zero;
@@ -58,8 +56,7 @@ namespace ParkConfig
 
             try
             {
-                double tNum = Convert.ToDouble(strNum);
-                return tNum;
+                return Convert.ToDouble(strNum);
             }
             catch { }
 
@@ -79,8 +76,7 @@ namespace ParkConfig
             try
             {
                 // 40000 is past Int16 range, so it returns 0.
-                short tNum = Convert.ToInt16(strNum);
-                return tNum;
+                return Convert.ToInt16(strNum);
             }
             catch { }
             return 0;
@@ -100,8 +96,7 @@ namespace ParkConfig
             {
                 // Convert rounds fractions to even: 3.7 gives 4, 2.5 gives 2; a value past Int32
                 // range overflows and returns 0.
-                int tNum = Convert.ToInt32(strNum);
-                return tNum;
+                return Convert.ToInt32(strNum);
             }
             catch { }
 
@@ -120,8 +115,7 @@ namespace ParkConfig
 
             try
             {
-                long tNum = Convert.ToInt64(strNum);
-                return tNum;
+                return Convert.ToInt64(strNum);
             }
             catch { }
             return 0;

@@ -128,7 +128,7 @@ namespace ParkConfig
 
         private void FrmMaster_Load(object sender, EventArgs e)
         {
-            this.Text = "停车服务平台配置工具（" + Assembly.GetExecutingAssembly().GetName().Version.ToString() + "）"; ;
+            this.Text = "停车服务平台配置工具（" + Assembly.GetExecutingAssembly().GetName().Version.ToString() + "）";
             tip.Text = "请点击搜索按钮，搜索局域网摄像头!";
             // These layout items hold btnEncode and btnDecode, so both buttons are hidden from the
             // start.
@@ -2048,7 +2048,7 @@ namespace ParkConfig
                         // each packet.
                         GCHandle hObject = GCHandle.Alloc(data.text, GCHandleType.Pinned);
                         IntPtr pObject = hObject.AddrOfPinnedObject();
-                        int ret1 = ZsSDK.VzLPRClient_SerialSend(serialHandle, pObject, data.pos);
+                        ZsSDK.VzLPRClient_SerialSend(serialHandle, pObject, data.pos);
                         System.Threading.Thread.Sleep(200);
                         if (hObject.IsAllocated)
                             hObject.Free();
@@ -2098,14 +2098,13 @@ namespace ParkConfig
                         DevExpress.XtraEditors.XtraMessageBox.Show("相机未连接", "提示", MessageBoxButtons.OK);
                         return;
                     }
-                    uint len = 1;
                     foreach (var data in s)
                     {
                         if (data == null || data.pos <= 0)
                         {
                             continue;
                         }
-                        len = HxSDK.ICE_IPCSDK_TransSerialPort(hxHandle, data.text, unchecked((uint)data.pos));
+                        HxSDK.ICE_IPCSDK_TransSerialPort(hxHandle, data.text, unchecked((uint)data.pos));
                     }
                 }
                 else if (preCamera == 4)
@@ -2205,7 +2204,7 @@ namespace ParkConfig
             }
             else if (preCamera == 3)
             {
-                uint flag = HxSDK.ICE_IPCSDK_ControlAlarmOut(hxHandle, 0);
+                HxSDK.ICE_IPCSDK_ControlAlarmOut(hxHandle, 0);
             }
             else if (preCamera == 4)
             {
@@ -2269,7 +2268,7 @@ namespace ParkConfig
             }
             else if (preCamera == 3)
             {
-                uint flag = HxSDK.ICE_IPCSDK_ControlAlarmOut(hxHandle, 1);
+                HxSDK.ICE_IPCSDK_ControlAlarmOut(hxHandle, 1);
             }
             else if (preCamera == 4)
             {
@@ -2310,7 +2309,6 @@ namespace ParkConfig
             // Xlt and Sj branches the baud rate comes from the card name: names containing "A款"
             // get 19200, all others 9600. It shows a message before every false return, and
             // exceptions are logged and also return false.
-            bool result = true;
             try
             {
                 if (ddlLed.SelectedIndex == -1)
@@ -2540,7 +2538,7 @@ namespace ParkConfig
                 LogHelper.Error("设置串口参数错误", ex);
                 return false;
             }
-            return result;
+            return true;
         }
         #endregion
 
@@ -2864,7 +2862,7 @@ namespace ParkConfig
                 tagMqttCfgParam.iMqttEn = 1;
                 tagMqttCfgParam.iProtoType = 2;
                 tagMqttCfgParam.iCamIdType = 0;
-                tagMqttCfgParam.interval = SjConnectPollMaxAttempts;
+                tagMqttCfgParam.interval = 30;
                 tagMqttCfgParam.iMaxSendCnt = 3;
                 tagMqttCfgParam.iPostIoInStatEn = 1;
                 tagMqttCfgParam.iPostFullEn = 1;
@@ -3003,7 +3001,7 @@ namespace ParkConfig
                 //设置秘钥
                 //校验相机是否加密
                 ZsSDK.VZ_LPRC_ACTIVE_ENCRYPT enCrypt = new ZsSDK.VZ_LPRC_ACTIVE_ENCRYPT();
-                var devResult = ZsSDK.VzLPRClient_GetEMS(deviceHandle, ref enCrypt);
+                ZsSDK.VzLPRClient_GetEMS(deviceHandle, ref enCrypt);
                 if (enCrypt.uActiveID == 1)
                 {
                     DevExpress.XtraEditors.XtraMessageBox.Show("相机已经加密，请勿重复操作", "提示", MessageBoxButtons.OK);
@@ -3067,7 +3065,7 @@ namespace ParkConfig
             bool result = false;
             //校验相机是否加密
             ZsSDK.VZ_LPRC_ACTIVE_ENCRYPT enCrypt = new ZsSDK.VZ_LPRC_ACTIVE_ENCRYPT();
-            var devResult = ZsSDK.VzLPRClient_GetEMS(deviceHandle, ref enCrypt);
+            ZsSDK.VzLPRClient_GetEMS(deviceHandle, ref enCrypt);
             if (enCrypt.uActiveID != 1)
             {
                 DevExpress.XtraEditors.XtraMessageBox.Show("相机未加密", "提示", MessageBoxButtons.OK);
